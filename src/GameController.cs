@@ -36,9 +36,10 @@ public class GameController : MonoBehaviour
     void Start()
     {
 
-        // The player's car is the first active child under the "Vehicals" object. If none is
-        // active, activeVI stays 0 and child 0 is used.
+        // The player's car is the first active child under the "Vehicals" object: the one chosen in
+        // the garage, activated here from the saved "selectedcar".
         tempHolder = GameObject.FindGameObjectWithTag("Vehicals").transform;
+        tempHolder.GetChild(PlayerPrefs.GetInt("selectedcar")).gameObject.SetActive(true);
         for(int i=0;i< tempHolder.childCount; i++)
         {
             if (tempHolder.GetChild(i).gameObject.activeInHierarchy)

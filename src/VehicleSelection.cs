@@ -37,6 +37,8 @@ public class VehicleSelection : MonoBehaviour
 	private void Start ()
 	{
 		GoogleAnalytics.instance.LogScreen("Vehicle Selection");
+		// Car 0 is owned from the first launch, as CarSpecs shows it.
+		PlayerPrefs.SetInt("car0",1);
 		#region setVehicle
 		// Rim codes 0-5 map to red, blue, green, yellow, orange and the default black, the same as
 		// ChangeColorDisk. A missing key reads 0, so rims start red. Any other value leaves the
