@@ -414,9 +414,8 @@ namespace UnityEngine
 			loading = true;
 			scenes[name]();
 			loading = false;
-			foreach (GameObject o in objects.Where(o => o.activeInHierarchy).ToList())
-				foreach (Behaviour b in o.components.OfType<Behaviour>().Where(b => b.enabled).ToList())
-					Send(b, "OnEnable");
+			foreach (GameObject root in objects.Where(o => o.transform.parent == null && o.activeSelf).ToList())
+				root.Enabled();
 		}
 
 		public static void Frame()
