@@ -75,7 +75,7 @@ public class VehicleSelection : MonoBehaviour
 	{
 		// In Unity Escape is also the Android back key. It shows the loading image, and LoadMain
 		// leaves for the main menu after two seconds.
-		if(Input.GetKey(KeyCode.Escape))
+		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			loading.gameObject.SetActive(true);
 			StartCoroutine(LoadMain());

@@ -327,10 +327,12 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> heldBefore = new HashSet<KeyCode>();
 
-		public static bool GetKey(KeyCode key)
+		/// <summary>True on the first frame of a hold only.</summary>
+		public static bool GetKeyDown(KeyCode key)
 		{
-			return held.Contains(key);
+			return held.Contains(key) && !heldBefore.Contains(key);
 		}
 	}
 
@@ -435,6 +437,8 @@ namespace UnityEngine
 				if (r.owner.gameObject.activeInHierarchy)
 					Step(r.owner, r.body);
 			}
+			Input.heldBefore.Clear();
+			Input.heldBefore.UnionWith(Input.held);
 			Input.held.Clear();
 			if (nextScene != null)
 			{
@@ -450,7 +454,7 @@ namespace UnityEngine
 				Frame();
 		}
 
-		/// <summary>Runs one frame with the key held.</summary>
+		/// <summary>Runs one frame with the key held; presses in a row hold it down.</summary>
 		public static void Press(KeyCode key)
 		{
 			Input.held.Add(key);

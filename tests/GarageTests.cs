@@ -224,7 +224,9 @@ public class GarageTests : SceneTest
 	{
 		Open<VehicleSelection>("VehicleSelection");
 		Engine.Press(KeyCode.Escape);
+		Engine.Press(KeyCode.Escape);
 		Assert.True(Shown("Loading"));
+		Assert.DoesNotContain("Exception", log.ToString());
 		Engine.Run(2);
 		Assert.Equal("Main", Engine.scene);
 	}
