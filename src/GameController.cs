@@ -169,20 +169,20 @@ public class GameController : MonoBehaviour
         temptrack.gameObject.SetActive(true);
         tempstart = startPos.GetChild(tempRand);
         // Start point children 0 to 2 are the rival slots and child 3 is the player slot.
-        Transform playerPos = tempstart.GetChild(0);
-        Transform playerPos1 = tempstart.GetChild(1);
-        Transform playerPos2 = tempstart.GetChild(2);
+        Transform rivalPos0 = tempstart.GetChild(0);
+        Transform rivalPos1 = tempstart.GetChild(1);
+        Transform rivalPos2 = tempstart.GetChild(2);
         playerPosition.position = tempstart.GetChild(3).position;
         playerPosition.rotation = tempstart.GetChild(3).rotation;
 
         tempmap = map.GetChild(tempRand);
         tempmap.gameObject.SetActive(true);
 
-        tempInstances[0] = Instantiate(enemyVehical[0], playerPos.position, playerPos.rotation) as Transform;
+        tempInstances[0] = Instantiate(enemyVehical[0], rivalPos0.position, rivalPos0.rotation) as Transform;
         tempInstances[0].gameObject.SetActive(true);
-        tempInstances[1] = Instantiate(enemyVehical[1], playerPos1.position, playerPos1.rotation) as Transform;
+        tempInstances[1] = Instantiate(enemyVehical[1], rivalPos1.position, rivalPos1.rotation) as Transform;
         tempInstances[1].gameObject.SetActive(true);
-        tempInstances[2] = Instantiate(enemyVehical[2], playerPos2.position, playerPos2.rotation) as Transform;
+        tempInstances[2] = Instantiate(enemyVehical[2], rivalPos2.position, rivalPos2.rotation) as Transform;
         tempInstances[2].gameObject.SetActive(true);
 
         // Both coroutines start together. The countdown shows 3, 2, 1 and then "GO!" at 3 s, and
