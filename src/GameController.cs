@@ -15,7 +15,7 @@ public class GameController : MonoBehaviour
     public Transform track,startPos,map,timestart,gameOver;
     Transform player;
     public static bool restartFlag=false;
-    int tempRand;
+    int levelIndex;
     Transform temptrack,tempstart,tempmap;
     public Text posText;
     public Button nitro,reset;
@@ -156,18 +156,18 @@ public class GameController : MonoBehaviour
         //level
         if (restartFlag)
         {
-            tempRand = levelNumb;
+            levelIndex = levelNumb;
         }
         else
         {
             // The integer overload excludes the upper bound and gives 0 to 4. track, startPos and
             // map therefore need at least five children, matched by index.
-            tempRand = UnityEngine.Random.Range(0, 5);
-            levelNumb = tempRand;
+            levelIndex = UnityEngine.Random.Range(0, 5);
+            levelNumb = levelIndex;
         }
-        temptrack = track.GetChild(tempRand);
+        temptrack = track.GetChild(levelIndex);
         temptrack.gameObject.SetActive(true);
-        tempstart = startPos.GetChild(tempRand);
+        tempstart = startPos.GetChild(levelIndex);
         // Start point children 0 to 2 are the rival slots and child 3 is the player slot.
         Transform rivalPos0 = tempstart.GetChild(0);
         Transform rivalPos1 = tempstart.GetChild(1);
@@ -175,7 +175,7 @@ public class GameController : MonoBehaviour
         playerPosition.position = tempstart.GetChild(3).position;
         playerPosition.rotation = tempstart.GetChild(3).rotation;
 
-        tempmap = map.GetChild(tempRand);
+        tempmap = map.GetChild(levelIndex);
         tempmap.gameObject.SetActive(true);
 
         tempInstances[0] = Instantiate(enemyVehical[0], rivalPos0.position, rivalPos0.rotation) as Transform;
