@@ -299,13 +299,13 @@ public class GameController : MonoBehaviour
           
         }
         // The earnings text and TotalEarning are updated right away, before the delayed teardown
-        // in w8 runs.
-        StartCoroutine(w8());
+        // in ShowResults runs.
+        StartCoroutine(ShowResults());
         gameOver.GetChild(14).GetChild(0).GetComponent<Text>().text = "$"+ PlayerPrefs.GetInt("gameEarning");
         PlayerPrefs.SetInt("TotalEarning", PlayerPrefs.GetInt("TotalEarning") + PlayerPrefs.GetInt("gameEarning"));
 
     }
-    IEnumerator w8()
+    IEnumerator ShowResults()
     {
         yield return new WaitForSeconds(4);
         player.gameObject.SetActive(false);

@@ -11,13 +11,13 @@ public class Waypoints : MonoBehaviour {
 	public float speed;			//units a second, 0 leaves the driving to the player
 	public float stopW8;		//seconds stopped after the release
 	public int lapcoverd;		//laps done
-	float w8, travelled;
+	float waited, travelled;
 
 	// Update is called once per frame
 	void Update () {
 		Vector3 last = transform.position;
-		w8 += Time.deltaTime;
-		if (w8 >= stopW8) {
+		waited += Time.deltaTime;
+		if (waited >= stopW8) {
 			transform.position = Vector3.MoveTowards (transform.position, target.GetChild (waypoint).position, speed * Time.deltaTime);
 		}
 		travelled += Vector3.Distance (last, transform.position);
