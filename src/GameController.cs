@@ -178,11 +178,11 @@ public class GameController : MonoBehaviour
         tempmap = map.GetChild(levelIndex);
         tempmap.gameObject.SetActive(true);
 
-        tempInstances[0] = Instantiate(enemyVehical[0], rivalPos0.position, rivalPos0.rotation) as Transform;
+        tempInstances[0] = Instantiate(enemyVehical[0], rivalPos0.position, rivalPos0.rotation);
         tempInstances[0].gameObject.SetActive(true);
-        tempInstances[1] = Instantiate(enemyVehical[1], rivalPos1.position, rivalPos1.rotation) as Transform;
+        tempInstances[1] = Instantiate(enemyVehical[1], rivalPos1.position, rivalPos1.rotation);
         tempInstances[1].gameObject.SetActive(true);
-        tempInstances[2] = Instantiate(enemyVehical[2], rivalPos2.position, rivalPos2.rotation) as Transform;
+        tempInstances[2] = Instantiate(enemyVehical[2], rivalPos2.position, rivalPos2.rotation);
         tempInstances[2].gameObject.SetActive(true);
 
         // Both coroutines start together. The countdown shows 3, 2, 1 and then "GO!" at 3 s, and
@@ -309,7 +309,7 @@ public class GameController : MonoBehaviour
     {
         yield return new WaitForSeconds(4);
         player.gameObject.SetActive(false);
-        gameOver.root.transform.GetChild(11).gameObject.SetActive(false);
+        gameOver.root.GetChild(11).gameObject.SetActive(false);
         GameObject.Find("MapCamera").SetActive(false);
         StartCoroutine(gameOverAnime());
         // The counter runs 1, 2 and then wraps to 0 on its third increment.
