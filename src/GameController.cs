@@ -10,7 +10,6 @@ public class GameController : MonoBehaviour
     /// rival start slot.
     /// </summary>
     public Transform[] enemyVehical; //must 3
-    Transform playerPosition;
     Transform[] tempInstances = new Transform[3];
     public Transform track,startPos,map,timestart,gameOver;
     Transform player;
@@ -48,9 +47,6 @@ public class GameController : MonoBehaviour
                 break;
             }
         }
-        // This moves the whole holder rather than the single car, so the active car is placed
-        // along with its parent.
-        playerPosition = tempHolder;
         player = tempHolder.GetChild(activeVI);
 
         // Per-race earnings start at zero. GameOver adds the prize and then folds the sum into
@@ -172,8 +168,10 @@ public class GameController : MonoBehaviour
         Transform rivalPos0 = tempstart.GetChild(0);
         Transform rivalPos1 = tempstart.GetChild(1);
         Transform rivalPos2 = tempstart.GetChild(2);
-        playerPosition.position = tempstart.GetChild(3).position;
-        playerPosition.rotation = tempstart.GetChild(3).rotation;
+        // This moves the whole holder rather than the single car, so the active car is placed
+        // along with its parent.
+        tempHolder.position = tempstart.GetChild(3).position;
+        tempHolder.rotation = tempstart.GetChild(3).rotation;
 
         tempmap = map.GetChild(levelIndex);
         tempmap.gameObject.SetActive(true);
